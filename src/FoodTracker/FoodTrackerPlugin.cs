@@ -15,7 +15,7 @@ namespace FoodTracker
 	{
 		public const string ModGuid = "com.prirotra.foodtracker";
 		public const string ModName = "FoodTracker";
-		public const string ModVersion = "1.0.0";
+		public const string ModVersion = PluginInfo.Version;
 
 		internal static BepInEx.Logging.ManualLogSource Log;
 		internal static ConfigEntry<bool> TooltipHints;
